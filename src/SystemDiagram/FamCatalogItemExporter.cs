@@ -153,8 +153,8 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
         /// The catalog item name is qualified with the FlexRio namespace and must match the names
         /// that discovery looks up.
         /// </summary>
-        XName IDeserializedCatalogItemMetadata.CatalogItemName => XName.Get(_catalogItemName, FlexRioSystemModelNamespace.FlexRio);
-        public XName KindName => XName.Get("Process.Fam", FlexRioSystemModelNamespace.FlexRio);
+        XName IDeserializedCatalogItemMetadata.CatalogItemName => XName.Get(_catalogItemName, FlexRioSystemModelNamespaceSchema.XmlNamespaceName);
+        public XName KindName => XName.Get("Process.Fam", FlexRioSystemModelNamespaceSchema.XmlNamespaceName);
         public AccessModifier AccessModifier => AccessModifier.Public;
     }
 

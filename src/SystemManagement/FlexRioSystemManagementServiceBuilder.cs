@@ -8,7 +8,7 @@ using NationalInstruments.SystemModel;
 namespace NationalInstruments.FlexRio.SystemDesign.SystemManagement
 {
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    [ProcessServiceBuilder(FlexRioSystemModelNamespace.FlexRio)]
+    [ProcessServiceBuilder(FlexRioSystemModelNamespaceSchema.XmlNamespaceName)]
     internal class FlexRioSystemManagementServiceBuilder : IProcessServiceBuilder
     {
         public void Build(IProcessServiceBuilderHelper helper)

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.IO;
+using NationalInstruments.FlexRio.SystemDesign.Resources;
+using NationalInstruments.FlexRio.SystemDesign.SystemDiagram;
+using Xunit;
+
+namespace NationalInstruments.FlexRio.SystemDesign.Tests
+{
+    public class FamHelperTests
+    {
+        [Fact]
+        public void ParserSkipsConstraintSectionsReadsKeysInAnyCaseAndStripsTheIdPrefix()
+        {
+            var path = TestFiles.WriteFam(TestFiles.NewFolder(), "a.fam", "NI", "5782", "0x109375BC",
+                "[FlexRIO-K7IOModule]\nvccolevel=1.8\n[FlexRIO-K7IOModule Constraints]\nVccoLevel=9.9\nStage0Delay=99\n");
+
+            var parser = new FlexRioFamHelper.FlexRioFamParser(path);
+            var details = parser.GetFlexRioFamDetailsKintex7();
+
+            Assert.Equal("1.8", parser.GetValue("FlexRIO-K7IOModule", "VCCOLEVEL"));
+            Assert.Equal("1.8", details.VccoLevel);
+            Assert.Equal(10, details.Stage0Delay);
+            Assert.Equal("109375BC", details.IoModuleId);
+            Assert.Equal(new[] { "FlexRIO-K7IOModule", "FlexRIO-IOModule" }, details.CompatibleCLIPSockets);
+            Assert.Null(parser.GetValue("Common", "NoSuchKey"));
+            Assert.Throws<KeyNotFoundException>(() => parser.GetValue("FlexRIO-K7IOModule Constraints", "VccoLevel"));
+        }
+
+        [Fact]
+        public void ParserReportsAFileThatCannotBeReadWithItsPath()
+        {
+            var path = Path.Combine(TestFiles.NewFolder(), "missing.fam");
+
+            var exception = Assert.Throws<FamInformationNotFoundException>(() => new FlexRioFamHelper.FlexRioFamParser(path));
+
+            Assert.Contains(path, exception.Message);
+        }
+
+        [Theory]
+        [InlineData("5791", "Transceiver", "PartsView_Transceiver24x24.xml")]
+        [InlineData("5782", "Transceiver", "PartsView_Transceiver24x24.xml")]
+        [InlineData("5792", "Receiver", "PartsView_Receiver24x24.xml")]
+        [InlineData("5793", "Transmitter", "PartsView_Transmitter24x24.xml")]
+        [InlineData("5751B", "Digitizer", "PartsView_Digitizer24x24.xml")]
+        [InlineData("6583 SE and LVDS", "Digital IO", "PartsView_Digitizer24x24.xml")]
+        public void ModuleIconsTestTheModelInOrder(string model, string expectedType, string expectedPartsIcon)
+        {
+            Assert.Equal(expectedType, FlexRioFamHelper.GetModuleIcons(model, out var partsIcon, out _));
+            Assert.EndsWith("/" + expectedPartsIcon, partsIcon);
+        }
+
+        [Fact]
+        public void FamResourceNamesAreKeysOfThePluginResources()
+        {
+            FlexRioFamHelper.GetFamResourceName("NI 5772-01 (AC)", out var displayName, out var shortName);
+
+            Assert.Equal("Fam577201ACDisplayName", displayName);
+            Assert.Equal("Fam577201ACShortName", shortName);
+            Assert.Equal("5772-01 Digitizer CLIP, AC Coupled", LocalizedStrings.ResourceManager.GetString(displayName));
+            Assert.Equal("Kintex 7", LocalizedStrings.Kintex7);
+        }
+
+        [Fact]
+        public void CatalogItemNameComesFromTheModuleIdTableOrFromVendorAndModel()
+        {
+            var folder = TestFiles.NewFolder();
+            var known = new FamCatalogItemInfo(TestFiles.WriteFam(folder, "known.fam", "NI", "5791", "0x1093765A"));
+            var unknown = new FamCatalogItemInfo(TestFiles.WriteFam(folder, "unknown.fam", "Acme", "AB-12 (x)", "1A2B 7C3D"));
+
+            Assert.Equal("NI_5791_K7", known.CatalogItemName);
+            Assert.Equal("Acme_AB12x", unknown.CatalogItemName);
+            Assert.Equal(0x1A2B, unknown.VendorID);
+            Assert.Equal(0x7C3D, unknown.ProductID);
+        }
+    }
+}
