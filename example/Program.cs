@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using NationalInstruments.Composition;
 using NationalInstruments.DynamicProperties;
+using NationalInstruments.FlexRio.SystemDesign.SystemModel;
 using NationalInstruments.MetaDiagram.Design;
 using NationalInstruments.MetaDiagram.SourceModel;
 using NationalInstruments.Pxi.SystemModel;
@@ -72,8 +73,8 @@ try
         void PrintContent(Process content, string indent)
         {
             Console.WriteLine($"{indent}{content.Name}: {content.CatalogItem?.Name.LocalName ?? "-"}, kind {content.Kind.GetType().Name}, alias \"{content.GetValue(Symbols.AliasName)}\", parent {content.Parent?.Name ?? "-"}"
-                + (content.IsValueSet(NationalInstruments.FlexRio.SystemDesign.SystemModel.FlexRioSymbols.ResourceName) ? $", resource name {content.GetValue(NationalInstruments.FlexRio.SystemDesign.SystemModel.FlexRioSymbols.ResourceName)}" : string.Empty)
-                + (content.IsValueSet(NationalInstruments.FlexRio.SystemDesign.SystemModel.FlexRioSymbols.FpgaFamily) ? $", FPGA family {content.GetValue(NationalInstruments.FlexRio.SystemDesign.SystemModel.FlexRioSymbols.FpgaFamily)}" : string.Empty));
+                + (content.IsValueSet(FlexRioSymbols.ResourceName) ? $", resource name {content.GetValue(FlexRioSymbols.ResourceName)}" : string.Empty)
+                + (content.IsValueSet(FlexRioSymbols.FpgaFamily) ? $", FPGA family {content.GetValue(FlexRioSymbols.FpgaFamily)}" : string.Empty));
             foreach (Process child in content.Subprocesses)
             {
                 PrintContent(child, indent + "  ");

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using NationalInstruments.FlexRio.SystemDesign.Resources;
 using NationalInstruments.FlexRio.SystemDesign.SystemDiagram;
+using NationalInstruments.FlexRio.SystemDesign.SystemModel;
+using NationalInstruments.SourceModel;
 using Xunit;
 
 namespace NationalInstruments.FlexRio.SystemDesign.Tests
@@ -71,6 +73,56 @@ namespace NationalInstruments.FlexRio.SystemDesign.Tests
             Assert.Equal("Acme_AB12x", unknown.CatalogItemName);
             Assert.Equal(0x1A2B, unknown.VendorID);
             Assert.Equal(0x7C3D, unknown.ProductID);
+        }
+    
+        private static CatalogMetadata RequiredFamMetadata()
+        {
+            var metadata = new CatalogMetadata();
+            metadata.Set(FamMetadataKeys.FamClipSockets, new List<string> { "FlexRIO-K7IOModule" });
+            metadata.Set(FamMetadataKeys.FamModuleId, "109375BC");
+            metadata.Set(FamMetadataKeys.FamFile, "NI_5782.fam");
+            return metadata;
+        }
+
+        [Fact]
+        public void FamMetadataNeedsItsThreeRequiredKeysAndDefaultsTheRest()
+        {
+            var complete = RequiredFamMetadata();
+            complete.Set(FamMetadataKeys.VccoLevel, "1.8");
+            complete.Set(FamMetadataKeys.Stage0Delay, "12");
+            var missingFile = new CatalogMetadata();
+            missingFile.Set(FamMetadataKeys.FamClipSockets, new List<string>());
+            missingFile.Set(FamMetadataKeys.FamModuleId, "109375BC");
+
+            var metadata = FamMetadata.GetFrom(complete);
+
+            Assert.Null(FamMetadata.GetFrom(missingFile));
+            Assert.Equal("109375BC", metadata.FamModuleId);
+            Assert.Equal("1.8", metadata.VccoLevel);
+            Assert.Equal(10, metadata.Stage0Delay);
+            Assert.Equal("SUPPORTED", metadata.IoModSyncClock);
+            Assert.Equal(1, metadata.Stage33);
+        }
+
+        [Theory]
+        [InlineData("2.5", "DStarA Clock", "'1'", "6080")]
+        [InlineData("3.3", "PXI Clk10 MHz Clock", "'0'", "07A9")]
+        [InlineData("1.2", null, "'0'", "F0DE")]
+        public void PackageGeneratorWritesTheVhdlConstants(string vccoLevel, string clock, string clockSourceBit, string dacCode)
+        {
+            var metadata = RequiredFamMetadata();
+            metadata.Set(FamMetadataKeys.VccoLevel, vccoLevel);
+            metadata.Set(FamMetadataKeys.Stage2Delay, 7);
+
+            var package = new FlexRioFamHelper.FlexRioKintex7PackageGenerator(FamMetadata.GetFrom(metadata), clock).ToString();
+
+            Assert.Contains("kExpectedTbId   : std_logic_vector(31 downto 0) := X\"109375BC\";", package);
+            Assert.Contains("kEnableTbClockSync : std_logic := " + (clock == null ? "'0'" : "'1'") + ";", package);
+            Assert.Contains("kTbClockSrcSel  : std_logic := " + clockSourceBit + ";", package);
+            Assert.Contains($"kVccoVoltage : string := \"{vccoLevel}\";", package);
+            Assert.Contains($"kBitstreamVcco : std_logic_vector(15 downto 0) := X\"{dacCode}\";", package);
+            Assert.Contains("kStage2Delay : natural := 7;", package);
+            Assert.Contains("kStage0Delay : natural := 10;", package);
         }
     }
 }
