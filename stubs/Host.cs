@@ -106,8 +106,8 @@ namespace NationalInstruments.Composition
                     (WithPaletteDisplayInfoMetadataAttribute)category.GetType().GetCustomAttribute<WithPaletteDisplayInfoMetadataAttribute>().ToMetadata(),
                     null))
                 .Concat(Catalog.Items
-                    .Where(item => item.Metadata.Get<WithPaletteDisplayInfoMetadataAttribute>() != null)
-                    .Select(item => new PaletteEntry(item.Name.ToString(), item.Metadata.Get<WithPaletteDisplayInfoMetadataAttribute>(), item)))
+                    .Select(item => new PaletteEntry(item.Name.ToString(), item.Metadata.Get<WithPaletteDisplayInfoMetadataAttribute>(), item))
+                    .Where(entry => entry.Info != null))
                 .ToList();
             foreach (var entry in entries)
             {
