@@ -41,6 +41,12 @@ try
         Console.WriteLine($"  {item.Name.LocalName}: kind {ProcessKind.NameOf(process.Kind.GetType()).LocalName}, alias \"{process.GetValue(Symbols.AliasName)}\", default alias \"{process.GetValue(Symbols.DefaultAliasName)}\", model \"{process.GetValue(Symbols.ModelName)}\"");
         Console.WriteLine($"    hardware {HardwareIdentifierMetadata.GetFrom(item.Metadata)?.HardwareIdentifier}, module {item.Metadata.Get<WithModuleMetadataAttribute>()?.ModuleType.Name ?? "-"}, subprocesses: {string.Join(", ", process.Subprocesses.Select(p => p.Name).DefaultIfEmpty("-"))}"
             + (process.IsValueSet(DiscoverySymbols.SupportedSelfTestModes) ? $", self-test modes {process.GetValue(DiscoverySymbols.SupportedSelfTestModes)}" : string.Empty));
+        var fam = FamMetadata.GetFrom(item.Metadata);
+        if (fam != null)
+        {
+            Console.WriteLine($"    fam {System.IO.Path.GetFileName(fam.FamFile)}: sockets {string.Join(", ", fam.FamClipSockets)}, module id {fam.FamModuleId}, sync clock {fam.IoModSyncClock} (source {fam.IoModSyncClockSource}), "
+                + $"VCCO level {fam.VccoLevel}, VCCO stage {fam.VccoStage}, 3.3 V stage {fam.Stage33}, 12 V stage {fam.Stage12}, stage delays {fam.Stage0Delay}, {fam.Stage1Delay}, {fam.Stage2Delay}");
+        }
     }
 
     Console.WriteLine();

@@ -191,6 +191,7 @@ namespace NationalInstruments.SystemModel.Exporting
         void AddDiagramIconsMetadataPartsViewIconPath(string path);
         void AddContextHelpMetadata(string targetId, string targetType);
         void AddHardwareIdentifierMetadata(string vendorName, string resourceKey, int first, int vendorId, int productId);
+        void AddMetadata(XName key, object value);
     }
 }
 

@@ -339,5 +339,7 @@ namespace NationalInstruments.Composition
 
         public void AddHardwareIdentifierMetadata(string vendorName, string resourceKey, int first, int vendorId, int productId) =>
             Item.Metadata.Add(new HardwareIdentifierMetadata(new HardwareIdentifier(first, vendorId, productId)));
+
+        public void AddMetadata(XName key, object value) => Item.Metadata.Set(key, value);
     }
 }

@@ -74,33 +74,32 @@ namespace NationalInstruments.FlexRio.SystemDesign.Tests
             Assert.Equal(0x1A2B, unknown.VendorID);
             Assert.Equal(0x7C3D, unknown.ProductID);
         }
-    
-        private static CatalogMetadata RequiredFamMetadata()
+
+        /// <summary>
+        /// The FAM metadata of the adapter item that the host built from a 5791 .fam file with the given lines.
+        /// </summary>
+        private static FamMetadata HostBuiltFamMetadata(string moreLines)
         {
-            var metadata = new CatalogMetadata();
-            metadata.Set(FamMetadataKeys.FamClipSockets, new List<string> { "FlexRIO-K7IOModule" });
-            metadata.Set(FamMetadataKeys.FamModuleId, "109375BC");
-            metadata.Set(FamMetadataKeys.FamFile, "NI_5782.fam");
-            return metadata;
+            var host = TestFiles.StartHost(new StringWriter(), folder => TestFiles.WriteFam(folder, "NI_5791.fam", "NI", "5791", "0x1093765A", moreLines));
+            return FamMetadata.GetFrom(host.Catalog.GetItem(FlexRioCatalogConstants.Fam5791Kintex7XName).Metadata);
         }
 
         [Fact]
-        public void FamMetadataNeedsItsThreeRequiredKeysAndDefaultsTheRest()
+        public void FamMetadataOfAnAdapterItemHoldsItsFamValuesAndNeedsItsThreeRequiredKeys()
         {
-            var complete = RequiredFamMetadata();
-            complete.Set(FamMetadataKeys.VccoLevel, "1.8");
-            complete.Set(FamMetadataKeys.Stage0Delay, "12");
+            var metadata = HostBuiltFamMetadata("[FlexRIO-K7IOModule]\nIoModSyncClock=NOT SUPPORTED\nIoModSyncClockSource=DStarA Clock\n");
             var missingFile = new CatalogMetadata();
             missingFile.Set(FamMetadataKeys.FamClipSockets, new List<string>());
             missingFile.Set(FamMetadataKeys.FamModuleId, "109375BC");
 
-            var metadata = FamMetadata.GetFrom(complete);
-
             Assert.Null(FamMetadata.GetFrom(missingFile));
-            Assert.Equal("109375BC", metadata.FamModuleId);
-            Assert.Equal("1.8", metadata.VccoLevel);
+            Assert.EndsWith("NI_5791.fam", metadata.FamFile);
+            Assert.Equal(new[] { "FlexRIO-K7IOModule", "FlexRIO-IOModule" }, metadata.FamClipSockets);
+            Assert.Equal("1093765A", metadata.FamModuleId);
+            Assert.Equal("NOT SUPPORTED", metadata.IoModSyncClock);
+            Assert.Equal("DStarA Clock", metadata.IoModSyncClockSource);
+            Assert.Equal("3.3", metadata.VccoLevel);
             Assert.Equal(10, metadata.Stage0Delay);
-            Assert.Equal("SUPPORTED", metadata.IoModSyncClock);
             Assert.Equal(1, metadata.Stage33);
         }
 
@@ -110,19 +109,17 @@ namespace NationalInstruments.FlexRio.SystemDesign.Tests
         [InlineData("1.2", null, "'0'", "F0DE")]
         public void PackageGeneratorWritesTheVhdlConstants(string vccoLevel, string clock, string clockSourceBit, string dacCode)
         {
-            var metadata = RequiredFamMetadata();
-            metadata.Set(FamMetadataKeys.VccoLevel, vccoLevel);
-            metadata.Set(FamMetadataKeys.Stage2Delay, 7);
+            var metadata = HostBuiltFamMetadata($"[FlexRIO-K7IOModule]\nVccoLevel={vccoLevel}\nFamVccoStage=2\nFam12vStage=3\nFam3v3Stage=4\nStage0Delay=5\nStage1Delay=6\nStage2Delay=7\n");
 
-            var package = new FlexRioFamHelper.FlexRioKintex7PackageGenerator(FamMetadata.GetFrom(metadata), clock).ToString();
+            var package = new FlexRioFamHelper.FlexRioKintex7PackageGenerator(metadata, clock).ToString();
 
-            Assert.Contains("kExpectedTbId   : std_logic_vector(31 downto 0) := X\"109375BC\";", package);
+            Assert.Contains("kExpectedTbId   : std_logic_vector(31 downto 0) := X\"1093765A\";", package);
             Assert.Contains("kEnableTbClockSync : std_logic := " + (clock == null ? "'0'" : "'1'") + ";", package);
             Assert.Contains("kTbClockSrcSel  : std_logic := " + clockSourceBit + ";", package);
             Assert.Contains($"kVccoVoltage : string := \"{vccoLevel}\";", package);
             Assert.Contains($"kBitstreamVcco : std_logic_vector(15 downto 0) := X\"{dacCode}\";", package);
-            Assert.Contains("kStage2Delay : natural := 7;", package);
-            Assert.Contains("kStage0Delay : natural := 10;", package);
+            Assert.Contains("kFamVccoStage : integer := 2;\n  constant kFam12vStage : integer := 3;\n  constant kFam3v3Stage : integer := 4;", package);
+            Assert.Contains("kStage2Delay : natural := 7;\n  constant kStage1Delay : natural := 6;\n  constant kStage0Delay : natural := 5;", package);
         }
     }
 }

@@ -75,6 +75,21 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
             // The vendor and product IDs here are what the discovery service compares against
             // found hardware, so they must stay consistent with how a FAM's module ID is split.
             builder.AddHardwareIdentifierMetadata(deserializedCatalogItem.VendorName, resourceKeyName, 13, deserializedCatalogItem.VendorID, deserializedCatalogItem.ProductID);
+
+            // The FAM details that FamMetadata.GetFrom reads back, each with the type it reads.
+            var famDetails = deserializedCatalogItem.FamDetails;
+            builder.AddMetadata(FamMetadataKeys.FamFile, deserializedCatalogItem.FamFile);
+            builder.AddMetadata(FamMetadataKeys.FamClipSockets, deserializedCatalogItem.ClipSocket);
+            builder.AddMetadata(FamMetadataKeys.FamModuleId, famDetails.IoModuleId);
+            builder.AddMetadata(FamMetadataKeys.IoModSyncClock, famDetails.IoModuleSyncClock);
+            builder.AddMetadata(FamMetadataKeys.IoModSyncClockSource, famDetails.IoModuleSyncClockSource);
+            builder.AddMetadata(FamMetadataKeys.VccoLevel, famDetails.VccoLevel);
+            builder.AddMetadata(FamMetadataKeys.VccoStage, famDetails.FamVccoStage);
+            builder.AddMetadata(FamMetadataKeys.Stage33, famDetails.Fam33Stage);
+            builder.AddMetadata(FamMetadataKeys.Stage12, famDetails.Fam12Stage);
+            builder.AddMetadata(FamMetadataKeys.Stage0Delay, famDetails.Stage0Delay);
+            builder.AddMetadata(FamMetadataKeys.Stage1Delay, famDetails.Stage1Delay);
+            builder.AddMetadata(FamMetadataKeys.Stage2Delay, famDetails.Stage2Delay);
         }
     }
 
