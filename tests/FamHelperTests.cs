@@ -67,11 +67,11 @@ namespace NationalInstruments.FlexRio.SystemDesign.Tests
         {
             var folder = TestFiles.NewFolder();
             var known = new FamCatalogItemInfo(TestFiles.WriteFam(folder, "known.fam", "NI", "5791", "0x1093765A"));
-            var unknown = new FamCatalogItemInfo(TestFiles.WriteFam(folder, "unknown.fam", "Acme", "AB-12 (x)", "1A2B 7C3D"));
+            var unknown = new FamCatalogItemInfo(TestFiles.WriteFam(folder, "unknown.fam", "Acme", "AB-12 (x)", "9A2B 7C3D"));
 
             Assert.Equal("NI_5791_K7", known.CatalogItemName);
             Assert.Equal("Acme_AB12x", unknown.CatalogItemName);
-            Assert.Equal(0x1A2B, unknown.VendorID);
+            Assert.Equal(0x9A2B, unknown.VendorID);
             Assert.Equal(0x7C3D, unknown.ProductID);
         }
 

@@ -126,9 +126,8 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
             // parsing. For example "1093 7A2B" becomes 0x10937A2B.
             _moduleId = Convert.ToUInt32(System.Text.RegularExpressions.Regex.Replace(_famDetails.IoModuleId, @"\s+", String.Empty), 16);
             // The high 16 bits give the vendor ID and the low 16 bits the product ID. For
-            // 0x10937A2B that is 0x1093 and 0x7A2B. The cast to int comes before the shift, so a
-            // module ID with the top bit set gives a negative vendor ID.
-            _vendorId = (int)_moduleId >> 16;
+            // 0x10937A2B that is 0x1093 and 0x7A2B.
+            _vendorId = (int)(_moduleId >> 16);
             _productId = (int)_moduleId & 0xFFFF;
 
             // AvoidFamMutations may supply a fixed catalog name for a module ID; when it returns
