@@ -130,12 +130,12 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
             _vendorId = (int)(_moduleId >> 16);
             _productId = (int)_moduleId & 0xFFFF;
 
-            // AvoidFamMutations may supply a fixed catalog name for a module ID; when it returns
+            // GetFamName may supply a fixed catalog name for a module ID; when it returns
             // null, the name is built from vendor and model.
-            string modelName = FlexRioFamHelper.AvoidFamMutations(FamDetails.IoModuleId);
-            if(modelName != null)
+            string famName = FlexRioFamHelper.GetFamName(FamDetails.IoModuleId);
+            if(famName != null)
             { 
-                _catalogItemName = modelName;
+                _catalogItemName = famName;
             }
             else
             {

@@ -110,10 +110,10 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
         /// Returns the FAM name for a known IO module ID, or null when the ID is not in the table;
         /// the lookup is case-sensitive, so hex IDs must use the same letter case as the keys.
         /// </summary>
-        public static string AvoidFamMutations(string ioModule)
+        public static string GetFamName(string ioModuleId)
         {
             string output = null;
-            _famMapping.TryGetValue(ioModule, out output);
+            _famMapping.TryGetValue(ioModuleId, out output);
             return output;
         }
 
@@ -313,11 +313,11 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
                 // Headers are stored with their brackets, so the name is wrapped to match; the
                 // section name is matched case-sensitively, unlike the key.
                 section = "[" + section + "]";
-                Dictionary<string, string> tempDictionary = _content[section];
+                Dictionary<string, string> sectionValues = _content[section];
                 string upperKey = key.ToUpperInvariant();
-                if (tempDictionary.ContainsKey(upperKey))
+                if (sectionValues.ContainsKey(upperKey))
                 {
-                    return tempDictionary[upperKey];
+                    return sectionValues[upperKey];
                 }
                 return null;
             }
