@@ -53,28 +53,28 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
         /// </summary>
         protected override void AddMetadata(IDynamicCatalogMetadataBuilder builder, FamCatalogItemInfo deserializedCatalogItem)
         {
-            FlexRioFamHelper.GetFamResourceName(deserializedCatalogItem.ModelName, out var resourceName, out var resourceKeyName);
+            FlexRioFamHelper.GetFamResourceName(deserializedCatalogItem.ModelName, out var displayNameResourceKey, out var shortNameResourceKey);
 
-            builder.AddPaletteDisplayInfoMetadata(typeof(FamCatalogItemExporter), resourceName);
-            builder.AddPaletteDisplayInfoMetadataShortNameResourceKey(resourceKeyName);
+            builder.AddPaletteDisplayInfoMetadata(typeof(FamCatalogItemExporter), displayNameResourceKey);
+            builder.AddPaletteDisplayInfoMetadataShortNameResourceKey(shortNameResourceKey);
             // The category name is read by reflection from the public static "Name" field; a
             // missing field or a value that is not an XName throws.
             var adapterModulesInfo = typeof(FlexRioAdapterModulesCategory).GetField("Name", System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
             builder.AddPaletteDisplayInfoMetadataParentCategories(new[] { ((System.Xml.Linq.XName)adapterModulesInfo.GetValue(null)).ToString() });
 
-            FlexRioFamHelper.GetModuleIcons(deserializedCatalogItem.ModelName, out var paletteIconPath, out var catalogBrowserMenuIconPath);
-            // The palette icon slot gets the catalog browser menu icon, and the small icon slot
-            // gets the palette icon. Swapping them would change what each view shows.
-            builder.AddPaletteDisplayInfoMetadataPaletteIconPath(catalogBrowserMenuIconPath);
-            builder.AddPaletteDisplayInfoMetadataSmallIconPath(paletteIconPath);
+            FlexRioFamHelper.GetModuleIcons(deserializedCatalogItem.ModelName, out var partsIconPath, out var paletteIconPath);
+            // The palette icon slot gets the palette icon, and the small icon slot gets the parts
+            // view icon. Swapping them would change what each view shows.
+            builder.AddPaletteDisplayInfoMetadataPaletteIconPath(paletteIconPath);
+            builder.AddPaletteDisplayInfoMetadataSmallIconPath(partsIconPath);
 
-            builder.AddDiagramIconsMetadataIconViewIconPath(paletteIconPath);
-            builder.AddDiagramIconsMetadataPartsViewIconPath(paletteIconPath);
+            builder.AddDiagramIconsMetadataIconViewIconPath(partsIconPath);
+            builder.AddDiagramIconsMetadataPartsViewIconPath(partsIconPath);
 
             builder.AddContextHelpMetadata(deserializedCatalogItem.CatalogItemName, "Model");
             // The vendor and product IDs here are what the discovery service compares against
             // found hardware, so they must stay consistent with how a FAM's module ID is split.
-            builder.AddHardwareIdentifierMetadata(deserializedCatalogItem.VendorName, resourceKeyName, 13, deserializedCatalogItem.VendorID, deserializedCatalogItem.ProductID);
+            builder.AddHardwareIdentifierMetadata(deserializedCatalogItem.VendorName, shortNameResourceKey, 13, deserializedCatalogItem.VendorID, deserializedCatalogItem.ProductID);
 
             // The FAM details that FamMetadata.GetFrom reads back, each with the type it reads.
             var famDetails = deserializedCatalogItem.FamDetails;
