@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using NationalInstruments.Composition;
 using NationalInstruments.FlexRio.SystemDesign.Resources;
@@ -59,8 +61,8 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
             builder.AddPaletteDisplayInfoMetadataShortNameResourceKey(shortNameResourceKey);
             // The category name is read by reflection from the public static "Name" field; a
             // missing field or a value that is not an XName throws.
-            var adapterModulesInfo = typeof(FlexRioAdapterModulesCategory).GetField("Name", System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
-            builder.AddPaletteDisplayInfoMetadataParentCategories(new[] { ((System.Xml.Linq.XName)adapterModulesInfo.GetValue(null)).ToString() });
+            var adapterModulesInfo = typeof(FlexRioAdapterModulesCategory).GetField("Name", BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.Static);
+            builder.AddPaletteDisplayInfoMetadataParentCategories(new[] { ((XName)adapterModulesInfo.GetValue(null)).ToString() });
 
             FlexRioFamHelper.GetModuleIcons(deserializedCatalogItem.ModelName, out var partsIconPath, out var paletteIconPath);
             // The palette icon slot gets the palette icon, and the small icon slot gets the parts
@@ -124,7 +126,7 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
             _defaultClip = _famDetails.DefaultClip;
             // IoModuleId is hexadecimal and may contain whitespace, which is removed before
             // parsing. For example "1093 7A2B" becomes 0x10937A2B.
-            _moduleId = Convert.ToUInt32(System.Text.RegularExpressions.Regex.Replace(_famDetails.IoModuleId, @"\s+", String.Empty), 16);
+            _moduleId = Convert.ToUInt32(Regex.Replace(_famDetails.IoModuleId, @"\s+", String.Empty), 16);
             // The high 16 bits give the vendor ID and the low 16 bits the product ID. For
             // 0x10937A2B that is 0x1093 and 0x7A2B.
             _vendorId = (int)(_moduleId >> 16);
@@ -142,7 +144,7 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
                 string constructedString = _vendorName + "_" + _modelName;
                 // Whitespace, parentheses and hyphens are removed so the name can be used as an
                 // XName local name. For example "Acme_AB-12 (x)" becomes "Acme_AB12x".
-                _catalogItemName = System.Text.RegularExpressions.Regex.Replace(constructedString, @"\s+|\(+|\)+|-+", String.Empty);
+                _catalogItemName = Regex.Replace(constructedString, @"\s+|\(+|\)+|-+", String.Empty);
             }
 
             foreach (string socket in _famDetails.CompatibleCLIPSockets)

@@ -39,7 +39,7 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
 
             // Register CommandContentService
             var commandContentService = new FlexRioDeviceCommandContentService();
-            helper.RegisterService<CommandContentService, NationalInstruments.FlexRio.SystemDesign.SystemModel.FlexRioPxiModuleKind>(commandContentService);
+            helper.RegisterService<CommandContentService, FlexRioPxiModuleKind>(commandContentService);
             // Resource change sync is registered only for the PXI module kind, not for adapter
             // modules.
             SystemApiKindServiceUtilities.RegisterSystemApiResourceChangeService<FlexRioPxiModuleKind>(helper, new FlexRioResourceChangeService());

@@ -42,8 +42,7 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemManagement
                 if(catalogHardwareIdentifierMetadata.HardwareIdentifier == hardwareIdentifier)
                 {
                     var uniqueName = bag.GetDiscoveryAddressItemUniqueName();
-                    var name = catalogItemName;
-                    context.CreateContentForResource(resource, name, uniqueName);
+                    context.CreateContentForResource(resource, catalogItemName, uniqueName);
                     // Stops at the first match, so when several catalog items share an identifier
                     // the order of AdoptableCatalogItems decides the result.
                     break;
