@@ -1,4 +1,5 @@
 using NationalInstruments.FlexRio.SystemDesign.FlexRio.Model.Properties;
+using NationalInstruments.FlexRio.SystemDesign.SystemModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SystemDiagram.Design;
 using NationalInstruments.SystemDiagram.SourceModel;
@@ -25,6 +26,6 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
         /// Qualified XML name for the category. Its namespace must match the one the system model
         /// uses, or lookups by this name will fail.
         /// </summary>
-        public static readonly XName Name = XName.Get("Adapter_Modules", "http://www.ni.com/SystemDesigner/FlexRio/SystemModel");
+        public static readonly XName Name = XName.Get("Adapter_Modules", FlexRioSystemModelNamespaceSchema.XmlNamespaceName);
     }
 }

@@ -12,10 +12,10 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
 {
     /// <summary>
     /// MEF shares one instance of this builder per container, and the attribute binds it to the
-    /// FlexRIO system model namespace, so the URI must match the one the model's kinds use.
+    /// FlexRIO system model namespace that the model's kinds use.
     /// </summary>
     [PartCreationPolicy(CreationPolicy.Shared)]
-    [ProcessServiceBuilder("http://www.ni.com/SystemDesigner/FlexRio/SystemModel")]
+    [ProcessServiceBuilder(FlexRioSystemModelNamespaceSchema.XmlNamespaceName)]
     internal class FlexRioSystemDiagramServiceBuilder : IProcessServiceBuilder
     {
         /// <summary>

@@ -1,3 +1,4 @@
+using NationalInstruments.FlexRio.SystemDesign.SystemModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SystemDiagram.Design;
 using NationalInstruments.SystemDiagram.SourceModel;
@@ -17,6 +18,6 @@ namespace NationalInstruments.FlexRio.SystemDesign.FlexRio.Model.Properties
         /// <summary>
         /// Qualified XML name for the category, in the namespace the system model uses.
         /// </summary>
-        public static readonly XName Name = XName.Get("PXI_FlexRIO_Custom_Instruments_and_Processing", "http://www.ni.com/SystemDesigner/FlexRio/SystemModel");
+        public static readonly XName Name = XName.Get("PXI_FlexRIO_Custom_Instruments_and_Processing", FlexRioSystemModelNamespaceSchema.XmlNamespaceName);
     }
 }

@@ -165,7 +165,7 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemModel
         internal void BuildFlexRioDigitalModule(ICatalogItemBuilder builder, string catalogItemName, string modelName)
         {
             var moduleProcess = builder.BuildPxieModule(FlexRioDigitalModuleKind.Name, FlexRioCatalogConstants.FlexRioAliasName, catalogItemName);
-            builder.SetValue(moduleProcess, Symbols.DefaultAliasName, "PXI FlexRIO FPGA Module");
+            builder.SetValue(moduleProcess, Symbols.DefaultAliasName, FlexRioCatalogConstants.FlexRioAliasName);
             builder.SetValue(moduleProcess, Symbols.ModelName, modelName);
             builder.SetValue(moduleProcess, DiscoverySymbols.SupportedSelfTestModes, 1);
         }
@@ -176,7 +176,7 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemModel
         internal void BuildFlexRioModuleWithFam(ICatalogItemBuilder builder, string catalogItemName, string modelName)
         {
             var moduleProcess = builder.BuildPxieModule(FlexRioFamModuleKind.Name, FlexRioCatalogConstants.FlexRioAliasName, catalogItemName);
-            builder.SetValue(moduleProcess, Symbols.DefaultAliasName, "PXI FlexRIO FPGA Module");
+            builder.SetValue(moduleProcess, Symbols.DefaultAliasName, FlexRioCatalogConstants.FlexRioAliasName);
             builder.SetValue(moduleProcess, Symbols.ModelName, modelName);
             builder.CreateSubprocess<FamAccessorySlotKind>(moduleProcess, "FamSlot");
         }
@@ -355,7 +355,7 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemModel
         public const string Clip5793MultipleSampleKintex7 = "NI_5793_MultiSample_K7";
 
         /// <summary>
-        /// Same text as the default alias both module builders set directly; keep the two in step.
+        /// Both the alias and the default alias of every FlexRIO module.
         /// </summary>
         public const string FlexRioAliasName = "PXI FlexRIO FPGA Module";
 
