@@ -1,4 +1,5 @@
 using NationalInstruments.Core.IO;
+using NationalInstruments.FlexRio.SystemDesign.SystemModel;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -134,43 +135,43 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemDiagram
         /// </summary>
         public static string GetModuleIcons(string famModelName, out string partsIcon, out string paletteIcon)
         {
-            partsIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/PartsView_Digitizer24x24.xml";
-            paletteIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/Palette_Digitizer40x40.xml";
+            partsIcon = FlexRioDisplayInfoConstants.FamDigitizerPartsViewIcon;
+            paletteIcon = FlexRioDisplayInfoConstants.FamDigitizerPaletteIcon;
             // "578" already covers every 578x model; "5791" is listed separately because it does
             // not contain "578".
             if (famModelName.Contains("578") || famModelName.Contains("5791"))
             {
-                partsIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/PartsView_Transceiver24x24.xml";
-                paletteIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/Palette_Transceiver40x40.xml";
-                return "Transceiver";
+                partsIcon = FlexRioDisplayInfoConstants.FamTransceiverPartsViewIcon;
+                paletteIcon = FlexRioDisplayInfoConstants.FamTransceiverPaletteIcon;
+                return FlexRioCatalogConstants.FamTransceiver;
             }
             else if (famModelName.Contains("5792"))
             {
-                paletteIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/Palette_Receiver40x40.xml";
-                partsIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/PartsView_Receiver24x24.xml";
-                return "Receiver";
+                paletteIcon = FlexRioDisplayInfoConstants.FamReceiverPaletteIcon;
+                partsIcon = FlexRioDisplayInfoConstants.FamReceiverPartsViewIcon;
+                return FlexRioCatalogConstants.FamReceiver;
             }
             else if (famModelName.Contains("5793"))
             {
-                paletteIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/Palette_Transmitter40x40.xml";
-                partsIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/PartsView_Transmitter24x24.xml";
-                return "Transmitter";
+                paletteIcon = FlexRioDisplayInfoConstants.FamTransmitterPaletteIcon;
+                partsIcon = FlexRioDisplayInfoConstants.FamTransmitterPartsViewIcon;
+                return FlexRioCatalogConstants.FamTransmitter;
             }
             else if (famModelName.Contains("AT") || famModelName.Contains("57"))
             {
-                paletteIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/Palette_Digitizer40x40.xml";
-                partsIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/PartsView_Digitizer24x24.xml";
-                return "Digitizer";
+                paletteIcon = FlexRioDisplayInfoConstants.FamDigitizerPaletteIcon;
+                partsIcon = FlexRioDisplayInfoConstants.FamDigitizerPartsViewIcon;
+                return FlexRioCatalogConstants.FamDigitizer;
             }
             else if (famModelName.Contains("65"))
             {
-                paletteIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/Palette_Digitizer40x40.xml";
-                partsIcon = "pack://application:,,,/NationalInstruments.FlexRio.SystemDesign.Plugin;component/SystemDiagram/Images/PartsView_Digitizer24x24.xml";
-                return "Digital IO";
+                paletteIcon = FlexRioDisplayInfoConstants.FamDigitizerPaletteIcon;
+                partsIcon = FlexRioDisplayInfoConstants.FamDigitizerPartsViewIcon;
+                return FlexRioCatalogConstants.FamDigital;
             }
             // Unrecognized models fall back to the digitizer type with the digitizer icons set
             // above.
-            return "Digitizer";
+            return FlexRioCatalogConstants.FamDigitizer;
         }
 
         // This is the class which gets the FlexRIO FAM information
@@ -482,7 +483,7 @@ end PkgLvFpgaConst;
                     _stage0Delay);
             }
 
-            internal FlexRioKintex7PackageGenerator(SystemModel.FamMetadata famMetadata, string synchronousClock)
+            internal FlexRioKintex7PackageGenerator(FamMetadata famMetadata, string synchronousClock)
                 : base(famMetadata.FamModuleId, synchronousClock)
             {
                 _vccoLevel = famMetadata.VccoLevel;
