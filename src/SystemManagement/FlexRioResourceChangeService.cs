@@ -14,10 +14,10 @@ namespace NationalInstruments.FlexRio.SystemDesign.SystemManagement
         {
             // Only the "ni-rio" expert is considered; if it has no item name, the resource name
             // stays as it was.
-            var latestExpert = bag.GetItemNameForHighestWeightedExpert(new[] { RioExpertName });
-            if (latestExpert != null)
+            var resourceName = bag.GetItemNameForHighestWeightedExpert(new[] { RioExpertName });
+            if (resourceName != null)
             {
-                context.SetValue(content, FlexRioSymbols.ResourceName, latestExpert);
+                context.SetValue(content, FlexRioSymbols.ResourceName, resourceName);
             }
 
             // The value is cast through uint first because the tag's property type is UnsignedInt.
